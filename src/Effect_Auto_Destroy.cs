@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class Effect_Auto_Destroy : MonoBehaviour
+{
+    private ParticleSystem  m_Ps;
+
+    public void Initialize( bool bNoSound )
+    {
+        m_Ps    = gameObject.GetComponent<ParticleSystem>();
+        if( m_Ps != null )
+        {
+            Destroy( gameObject, m_Ps.duration + m_Ps.startLifetime);
+        }
+
+        AudioSource      m_As = gameObject.GetComponent<AudioSource>();
+        if( m_As != null )
+        {
+            if( bNoSound == true || Data_Manager.m_bSoundOn == false )
+            {
+                m_As.playOnAwake = false;
+            }
+        }
+    }
+}
