@@ -168,7 +168,7 @@ public class Effect_Ctrl : MonoBehaviour
         Item_Effect obj;
         obj                     = Instantiate( m_cAddTime_Item_Effect );
         obj.transform.parent    = m_cAddTime_Item_Effect.transform.parent;
-        obj.Initialize( Data_Manager.BALLOON_KIND.NONE );
+        obj.Initialize( Data_Manager.BALLOON_KIND.ADD_TIME );
         obj.gameObject.SetActive( true );
     }
 
