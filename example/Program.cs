@@ -1,5 +1,5 @@
-// The start: the engine's part and no more. It empties the engine, builds the scene, keeps the
-// saved data beside the program, then reads commands, one a line (see README.md):
+// The start: the engine's part and no more. It empties the engine, builds the scene and plays its
+// first frame, keeps the saved data beside the program, then reads commands, one a line (see README.md):
 //   wait S | touch X Y | back | press NAME | show
 using System;
 using System.Collections.Generic;
@@ -9,6 +9,7 @@ using UnityEngine;
 Engine.Reset();
 Engine.DataPath = AppContext.BaseDirectory;
 Main_Manager cMain = Main_Scene.Build();
+Engine.Run( Engine.FRAME_TIME );
 
 string strLine;
 while( ( strLine = Console.ReadLine() ) != null ){
@@ -19,12 +20,12 @@ while( ( strLine = Console.ReadLine() ) != null ){
 	}
 
 	switch( arrWords[0] ){
-		case "wait" when arrWords.Length == 2:
-			Engine.Run( float.Parse( arrWords[1], CultureInfo.InvariantCulture ) );
+		case "wait" when arrWords.Length == 2 && Number( arrWords[1], out float fSeconds ):
+			Engine.Run( fSeconds );
 			break;
 
-		case "touch" when arrWords.Length == 3:
-			Engine.Touch( float.Parse( arrWords[1], CultureInfo.InvariantCulture ), float.Parse( arrWords[2], CultureInfo.InvariantCulture ) );
+		case "touch" when arrWords.Length == 3 && Number( arrWords[1], out float fX ) && Number( arrWords[2], out float fY ):
+			Engine.Touch( fX, fY );
 			Engine.Run( Engine.FRAME_TIME );
 			break;
 
@@ -45,6 +46,10 @@ while( ( strLine = Console.ReadLine() ) != null ){
 			Console.WriteLine( "not a command: " + strLine + " (wait S, touch X Y, back, press NAME, show)" );
 			break;
 	}
+}
+
+bool Number( string strWord, out float fValue ){
+	return float.TryParse( strWord, NumberStyles.Float, CultureInfo.InvariantCulture, out fValue );
 }
 
 // Presses the active button of that name, then runs one frame.

@@ -22,7 +22,6 @@ public class AdmobManager : MonoBehaviour {
 
 		if( !Data_Manager.m_bNoAD ){
 			AdNetwork.ShowInterstitial();
-			AdNetwork.LoadInterstitial();
 		}
 	}
 }

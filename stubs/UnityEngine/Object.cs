@@ -27,7 +27,7 @@ namespace UnityEngine
         // point at its clone, all others are copied as they are.
         public static T Instantiate<T>(T original) where T : Object
         {
-            GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
+            GameObject source = original as GameObject ?? (original as Component).gameObject;
             var clones = new Dictionary<Object, Object>();
             GameObject root = CloneHierarchy(source, clones);
             root.name = source.name + "(Clone)";
