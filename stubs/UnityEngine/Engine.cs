@@ -78,13 +78,12 @@ namespace UnityEngine
             s_nextTouches.Clear();
             s_nextBack = false;
 
-            List<MonoBehaviour> active = ActiveBehaviours();
-            foreach (MonoBehaviour behaviour in active)
+            foreach (MonoBehaviour behaviour in Object.FindObjectsOfType<MonoBehaviour>())
             {
                 if (s_started.Add(behaviour))
                     SendMessage(behaviour, "Start");
             }
-            foreach (MonoBehaviour behaviour in ActiveBehaviours())
+            foreach (MonoBehaviour behaviour in Object.FindObjectsOfType<MonoBehaviour>())
             {
                 if (!behaviour.gameObject.destroyed && behaviour.gameObject.activeInHierarchy)
                     SendMessage(behaviour, "Update");
@@ -158,22 +157,6 @@ namespace UnityEngine
         internal static void QueueDestroy(GameObject gameObject, float delay)
         {
             s_destroys.Add(new KeyValuePair<GameObject, float>(gameObject, time + delay));
-        }
-
-        private static List<MonoBehaviour> ActiveBehaviours()
-        {
-            var found = new List<MonoBehaviour>();
-            foreach (GameObject gameObject in s_objects)
-            {
-                if (!gameObject.activeInHierarchy)
-                    continue;
-                foreach (Component component in gameObject.components)
-                {
-                    if (component is MonoBehaviour behaviour)
-                        found.Add(behaviour);
-                }
-            }
-            return found;
         }
 
         private static InvokeCall NextDueInvoke()
