@@ -224,7 +224,7 @@ public class Balloon_Object : MonoBehaviour
                 
                     if( obj != null )
                     {
-                        obj.Req_Get_Explo_Balloons( m_nBalloon_Col_Num, ref lstBallons );
+                        obj.Req_Get_Explo_Balloons( Explo_Balloon_Num, ref lstBallons );
                     }
                 }
             }
@@ -346,6 +346,7 @@ public class Balloon_Object : MonoBehaviour
     }
     private void    Init_Explo_Size()
     {
+        m_ObjExploBound.SetActive( true );
         Bounds bound        = m_ObjExploBound.GetComponent<SpriteRenderer>().bounds;
         m_fContactRadius    = (float)bound.size.x * 1.2f;
 

@@ -13,11 +13,15 @@ public class RuleTests : GameTest {
 		Balloon_Object cTrap = Place( Balloons()[0], 0, 3, Data_Manager.BALLOON_KIND.TOUCH_BOMB );
 		Balloon_Object cStone = Place( Balloons()[0], 1, 2, Data_Manager.BALLOON_KIND.STONE );
 		Balloon_Object cBlue = Place( Balloons( 1 )[0], -2, 2 );
+		// Past the trap the chain keeps its own colour, whatever colour the trap drew.
+		Balloon_Object[] arrBesideTrap = { Place( Balloons( 1 )[1], -1, 3 ), Place( Balloons( 2 )[0], 1, 3 ),
+		                                   Place( Balloons( 3 )[0], 0, 4 ), Place( Balloons( 4 )[0], 0.7f, 3.7f ) };
 
 		Touch( cTouched.transform.position );
 
 		Assert.True( Popped( cRed ) && Popped( cTrap ) );
 		Assert.False( Popped( cStone ) || Popped( cBlue ) );
+		Assert.DoesNotContain( arrBesideTrap, Popped );
 		Assert.Equal( Data_Manager.BALLOON_KIND.BONUS_BOMB, cTouched.Req_Get_Kind() );
 		Assert.Equal( 1, Data_Manager.m_nTrapRemoveCnt );
 		Assert.Equal( Data_Manager.GAME_STATE.PLAYING, Data_Manager.m_nGameState );
