@@ -103,9 +103,7 @@ public class Balloon_Object : MonoBehaviour
 
     public float    Req_GetDist( Vector3 vecPoint )
     {
-        float   Ret;
-        Ret = (float)Vector3.Distance( vecPoint, m_Transform.position );
-        return Ret;
+        return Vector3.Distance( vecPoint, m_Transform.position );
     }
     
     //.. 터치가 되었음을 체크한다.
@@ -216,7 +214,7 @@ public class Balloon_Object : MonoBehaviour
 
                 lstBallons.Add( this );
 
-                Collider2D[] Circles = Physics2D.OverlapCircleAll( m_Transform.position, (float)m_fContactRadius/(2.0f) );
+                Collider2D[] Circles = Physics2D.OverlapCircleAll( m_Transform.position, m_fContactRadius/2.0f );
 
                 foreach( Collider2D col in Circles )
                 {
@@ -236,7 +234,7 @@ public class Balloon_Object : MonoBehaviour
         m_bNoSound          = bNoSound;
         m_bExplo_Balloon    = bExplo_Balloon;
         // Invoke 를 사용 발화한다.
-        Invoke( "Explosion_Balloon", 0.05f * (float)IDX );
+        Invoke( "Explosion_Balloon", 0.05f * IDX );
     }
 
     public Data_Manager.BALLOON_KIND  Req_Get_Kind()
@@ -272,7 +270,7 @@ public class Balloon_Object : MonoBehaviour
         if( m_nKind == Data_Manager.BALLOON_KIND.TIME_BOMB )
         {
             m_nBombTime     = 10;
-            m_TimeSprite.sprite  = Resources.Load<Sprite>( "Image/Game/Letter/Count_" + (int)m_nBombTime );
+            m_TimeSprite.sprite  = Resources.Load<Sprite>( "Image/Game/Letter/Count_" + m_nBombTime );
         }
     }
 
@@ -316,7 +314,7 @@ public class Balloon_Object : MonoBehaviour
         {
         case Data_Manager.BALLOON_KIND.BALLOON:
             // Init Ballon Color!!
-            m_SpriteRenderer.sprite   = Resources.Load<Sprite>( "Image/Game/Concept_2/Balloon_" + (int)m_nBalloon_Col_Num );
+            m_SpriteRenderer.sprite   = Resources.Load<Sprite>( "Image/Game/Concept_2/Balloon_" + m_nBalloon_Col_Num );
             break ;
 
         case Data_Manager.BALLOON_KIND.TOUCH_BOMB:
@@ -348,7 +346,7 @@ public class Balloon_Object : MonoBehaviour
     {
         m_ObjExploBound.SetActive( true );
         Bounds bound        = m_ObjExploBound.GetComponent<SpriteRenderer>().bounds;
-        m_fContactRadius    = (float)bound.size.x * 1.2f;
+        m_fContactRadius    = bound.size.x * 1.2f;
 
         if( m_nKind != Data_Manager.BALLOON_KIND.BALLOON )
         {
@@ -394,7 +392,7 @@ public class Balloon_Object : MonoBehaviour
     }
     private void    Get_Explo_Balloons()
     {
-        Collider2D[] Circles = Physics2D.OverlapCircleAll( m_Transform.position, (float)m_fContactRadius/(2.0f) );
+        Collider2D[] Circles = Physics2D.OverlapCircleAll( m_Transform.position, m_fContactRadius/2.0f );
 
         foreach( Collider2D col in Circles )
         {
@@ -408,7 +406,7 @@ public class Balloon_Object : MonoBehaviour
     }
     private void    Get_Bomb_Explo_Balloons()
     {
-        Collider2D[] Circles = Physics2D.OverlapCircleAll( m_Transform.position, (float)m_fContactRadius/(2.0f) );
+        Collider2D[] Circles = Physics2D.OverlapCircleAll( m_Transform.position, m_fContactRadius/2.0f );
         foreach( Collider2D col in Circles )
         {
             Balloon_Object  obj = col.GetComponent<Balloon_Object>();
@@ -436,7 +434,7 @@ public class Balloon_Object : MonoBehaviour
         }
         m_Parent.Evt_Balloon_Explosion( m_nKind, ExpPos, m_lstBalloonColors[m_nBalloon_Col_Num], m_bNoSound, m_bExplo_Balloon );
 
-        Collider2D[] Circles = Physics2D.OverlapCircleAll( ExpPos, (float)m_fContactRadius/(2.0f) );
+        Collider2D[] Circles = Physics2D.OverlapCircleAll( ExpPos, m_fContactRadius/2.0f );
 
         foreach( Collider2D col in Circles )
         {
@@ -457,7 +455,7 @@ public class Balloon_Object : MonoBehaviour
         // Call Back
         m_Parent.Evt_Balloon_Trap( m_nKind, ExpPos, m_lstBalloonColors[m_nBalloon_Col_Num], m_bNoSound );
 
-        Collider2D[] Circles = Physics2D.OverlapCircleAll( ExpPos, (float)m_fContactRadius/(2.0f) );
+        Collider2D[] Circles = Physics2D.OverlapCircleAll( ExpPos, m_fContactRadius/2.0f );
 
         foreach( Collider2D col in Circles )
         {
@@ -488,7 +486,7 @@ public class Balloon_Object : MonoBehaviour
         if( Req_IS_inScreen() && Data_Manager.m_nGameState == Data_Manager.GAME_STATE.PLAYING )
         {
             m_nBombTime--;
-            m_TimeSprite.sprite  = Resources.Load<Sprite>( "Image/Game/Letter/Count_" + (int)m_nBombTime );
+            m_TimeSprite.sprite  = Resources.Load<Sprite>( "Image/Game/Letter/Count_" + m_nBombTime );
            
             if( m_nBombTime <= 0 )
             {

@@ -244,14 +244,12 @@ public class Game_Manager : MonoBehaviour {
             }
         } else {
             int nCount = m_objBalloonGroup.transform.childCount;
-            int nRemoveCount = 0;
             for (int i = 0; i < nCount; i++) {
                 Balloon_Object cBalloon = m_objBalloonGroup.transform.GetChild(i).gameObject.GetComponent<Balloon_Object>();
                 if (cBalloon != null) {
                     if (cBalloon.Req_Get_Kind() == nKind) {
                         if (cBalloon.Req_IS_inScreen()) {
                             cBalloon.Req_Explosion(0, false, false);
-                            nRemoveCount++;
                         }
                     }
                 }
@@ -401,7 +399,7 @@ public class Game_Manager : MonoBehaviour {
 
     private void Invoke_Balloon_Create() {
         if(Data_Manager.m_nBalloon_Cnt < 120) {
-            Balloon_Object Temp = Instantiate(m_cBalloon) as Balloon_Object;
+            Balloon_Object Temp = Instantiate(m_cBalloon);
             Temp.transform.parent = m_objBalloonGroup.transform;
             Temp.Initialize(Get_Balloon_Kind());
             Data_Manager.m_nBalloon_Cnt++;

@@ -29,7 +29,7 @@ public class Item_Effect : MonoBehaviour
 
     private void    Invoke_Scale()
     {
-        t   += (float)TIME_OFFSET;
+        t   += TIME_OFFSET;
 
         Vector3   cur_size          = Vector3.Lerp( new Vector3( 0.0f, 0.0f, 0.0f ), 
                                                     new Vector3( SIZE_MAX, SIZE_MAX, SIZE_MAX ),
