@@ -55,9 +55,9 @@ public class Balloon_Object : MonoBehaviour
     private Color               m_colTimeBombAlarm;
 
     //.. Balloon Object.
-    public void Initialize( Data_Manager.BALLOON_KIND m_nBalloonKind )
+    public void Initialize( Data_Manager.BALLOON_KIND nBalloonKind )
     {
-        m_nKind                 = m_nBalloonKind;
+        m_nKind                 = nBalloonKind;
 
         m_lstExplo_Ballons      = new List<Balloon_Object>();
         m_bExplo_Begin          = false;
@@ -364,12 +364,12 @@ public class Balloon_Object : MonoBehaviour
 
         m_objBombEffect.SetActive( true );
 
-        float   fDrawable   = Get_BalloonKind_Cnt( Data_Manager.BALLOON_KIND.BALLOON );
+        float   fBalloonCnt = Get_BalloonKind_Cnt( Data_Manager.BALLOON_KIND.BALLOON );
 
-        m_fContactRadius    = m_fContactRadius * fDrawable;
-        m_fPower            = m_fPower * fDrawable;
+        m_fContactRadius    = m_fContactRadius * fBalloonCnt;
+        m_fPower            = m_fPower * fBalloonCnt;
 
-        m_ObjExploBound.transform.localScale = new Vector3( fDrawable, fDrawable, fDrawable );
+        m_ObjExploBound.transform.localScale = new Vector3( fBalloonCnt, fBalloonCnt, fBalloonCnt );
     }
     
     private int     Get_BalloonKind_Cnt( Data_Manager.BALLOON_KIND nKind )
@@ -516,7 +516,7 @@ public class Balloon_Object : MonoBehaviour
     }
     private void    Invoke_Fever_Time()
     {
-        if( Data_Manager.m_nFeverTime <= 2 )
+        if( Data_Manager.m_fFeverTime <= 2 )
         {
            if( m_SpriteRenderer.color == Color.white )
            {

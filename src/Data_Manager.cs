@@ -20,7 +20,7 @@ public static class Data_Manager {
 
 	// Fever Time
 	public static bool m_bFeverTime;
-	public static float m_nFeverTime;
+	public static float m_fFeverTime;
 
 	// Items
 	public static int m_nRemoveTouchTrap_Cnt;
@@ -72,7 +72,7 @@ public static class Data_Manager {
 		m_nTrapRemoveCnt = 0;
 
 		m_bFeverTime = false;
-		m_nFeverTime = 0.0f;
+		m_fFeverTime = 0.0f;
 	}
 
 	public static void Initialize_MainMenu(){

@@ -12,12 +12,12 @@ public class Effect_Auto_Destroy : MonoBehaviour
             Destroy( gameObject, m_Ps.duration + m_Ps.startLifetime);
         }
 
-        AudioSource      m_As = gameObject.GetComponent<AudioSource>();
-        if( m_As != null )
+        AudioSource      As = gameObject.GetComponent<AudioSource>();
+        if( As != null )
         {
             if( bNoSound == true || Data_Manager.m_bSoundOn == false )
             {
-                m_As.playOnAwake = false;
+                As.playOnAwake = false;
             }
         }
     }

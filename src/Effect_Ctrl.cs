@@ -163,7 +163,7 @@ public class Effect_Ctrl : MonoBehaviour
         obj.Initialize( Data_Manager.BALLOON_KIND.TIME_BOMB );
         obj.gameObject.SetActive( true );
     }
-    public void     Req_Addime_Item_Effect()
+    public void     Req_AddTime_Item_Effect()
     {
         Item_Effect obj;
         obj                     = Instantiate( m_cAddTime_Item_Effect );

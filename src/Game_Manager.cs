@@ -227,7 +227,7 @@ public class Game_Manager : MonoBehaviour {
 
         m_cSoundManager.Req_Play_Sound(Data_Manager.SOUND_KIND.BTN);
 
-        m_cEffect_Ctrl.Req_Addime_Item_Effect();
+        m_cEffect_Ctrl.Req_AddTime_Item_Effect();
 
         Data_Manager.m_nAddTime_Cnt--;
 
@@ -318,19 +318,19 @@ public class Game_Manager : MonoBehaviour {
     }
 
     private Data_Manager.BALLOON_KIND Get_Balloon_Kind() {
-        int _Ballo = 100 / Data_Manager.m_nLevel;
+        int _Trap_Touch = 100 / Data_Manager.m_nLevel;
         int _Trap_Bomb = 200 / Data_Manager.m_nLevel;
         int _Trap_Stone = 200 / Data_Manager.m_nLevel;
 
-        if(_Ballo < 2) { _Ballo = 2; }
+        if(_Trap_Touch < 2) { _Trap_Touch = 2; }
         if(_Trap_Bomb < 2) { _Trap_Bomb = 2; }
         if(_Trap_Stone < 2) { _Trap_Stone = 2; }
 
-        int nRanBal = Random.Range(0, _Ballo);
+        int nRanTouch = Random.Range(0, _Trap_Touch);
         int nRanBomb = Random.Range(0, _Trap_Bomb);
         int nRanStone = Random.Range(0, _Trap_Stone);
 
-        if(nRanBal == 1) {
+        if(nRanTouch == 1) {
             return Data_Manager.BALLOON_KIND.TOUCH_BOMB;
         } else if(nRanBomb == 1) {
             return Data_Manager.BALLOON_KIND.TIME_BOMB;
@@ -343,7 +343,7 @@ public class Game_Manager : MonoBehaviour {
 
     private void ActivateFeverTime() {
         Data_Manager.m_bFeverTime = true;
-        Data_Manager.m_nFeverTime = 7.0f;
+        Data_Manager.m_fFeverTime = 7.0f;
         Data_Manager.m_nTrapRemoveCnt = 0;
 
         InvokeRepeating("Invoke_Fever_Time", 0.05f, 0.05f);
@@ -449,10 +449,10 @@ public class Game_Manager : MonoBehaviour {
 
     private void Invoke_Fever_Time() {
         if (Data_Manager.m_nGameState == Data_Manager.GAME_STATE.PLAYING) {
-            Data_Manager.m_nFeverTime -= 0.05f;
-            float fValue = Data_Manager.m_nFeverTime / 7;
+            Data_Manager.m_fFeverTime -= 0.05f;
+            float fValue = Data_Manager.m_fFeverTime / 7;
             m_barFeverGage.value = fValue;
-            if (Data_Manager.m_nFeverTime <= 0) {
+            if (Data_Manager.m_fFeverTime <= 0) {
                 DeactivateFeverTime();
             }
         }

@@ -47,18 +47,18 @@ public class Item_Effect : MonoBehaviour
     {
         m_objBalloon.gameObject.SetActive( false );
 
-        ParticleSystem      m_Ps = m_objEffect.GetComponent<ParticleSystem>();
-        if( m_Ps != null )
+        ParticleSystem      Ps = m_objEffect.GetComponent<ParticleSystem>();
+        if( Ps != null )
         {
-            Destroy( this.gameObject, m_Ps.duration + m_Ps.startLifetime);
+            Destroy( this.gameObject, Ps.duration + Ps.startLifetime);
         }
 
-        AudioSource      m_As = m_objEffect.GetComponent<AudioSource>();
-        if( m_As != null )
+        AudioSource      As = m_objEffect.GetComponent<AudioSource>();
+        if( As != null )
         {
             if( Data_Manager.m_bSoundOn == false )
             {
-                m_As.playOnAwake = false;
+                As.playOnAwake = false;
             }
         }
 
