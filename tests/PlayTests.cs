@@ -4,8 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job, through the scene and the engine's loop as the program joins them.
-public class JobTests : GameTest {
+// One test for each thing the game offers the player, through the scene and the engine's loop as the program joins them.
+public class PlayTests : GameTest {
 
 	[Fact]
 	public void Start_ShowsTitleLettersMovingInBalloonsAndMusic(){
